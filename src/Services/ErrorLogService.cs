@@ -71,7 +71,7 @@ public static class ErrorLogService
         statusParameter.DbType = System.Data.DbType.Int16;
         statusParameter.ParameterName = ":status";
         // Every new record gets status 1; no caller can set a different status.
-        statusParameter.Value = (byte) 1;
+        statusParameter.Value = 1;
 
         command.Parameters.Add(statusParameter);
 
